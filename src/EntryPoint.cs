@@ -112,8 +112,7 @@ namespace Plugin
             {
                 try
                 {
-                    var subs = subscriptions.Pop();
-                    subs.Dispose();
+                    subscriptions.Pop().Dispose();
                 }
                 catch (System.Runtime.InteropServices.InvalidComObjectException)
                 {
